@@ -1,3 +1,4 @@
+using my;
 using UnityEngine;
 
 public class LevelMap_Mode2 : LevelMap

@@ -202,6 +202,14 @@ public class MenuController : MonoBehaviour, ICleanable, OnBack {
         menuHolderTransform.localPosition = toPos;
     }
 
+    /// <summary>
+    /// The start button plays the next level to play.
+    /// </summary>
+    public void Play() {
+        GameController.Instance.Play(levelData);
+        Hide();
+    }
+
     public void HotStart() {
         ToCurrent();
     }

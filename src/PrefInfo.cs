@@ -31,7 +31,7 @@ public class PrefInfo {
         if (level == 1 || level == 2 || level == 18 || level == 22 || level == 33 || level == 215 || level == 265) {
             return true;
         }
-        return false;
+        return PlayerPrefs.GetInt("Hint_Level" + level, 0) == 1;
     }
 
     public static int GetTotalHint() {
