@@ -7,8 +7,6 @@ namespace GoogleMobileAds.Api
 {
     public class AdRequest
     {
-        private AdRequest() { }
-
         public class Builder
         {
             public AdRequest Build()
@@ -20,15 +18,12 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        private AdSize() { }
-
         public static readonly AdSize Banner = new AdSize();
     }
 
     public enum AdPosition
     {
-        Bottom,
-        Top
+        Bottom
     }
 
     public class AdFailedToLoadEventArgs : EventArgs
@@ -36,11 +31,7 @@ namespace GoogleMobileAds.Api
         public string Message { get; set; }
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     public class BannerView
     {
@@ -108,7 +99,6 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            if (!loaded) return;
             // A shown interstitial is used up until the next LoadAd.
             loaded = false;
             Console.WriteLine("Ad: AdMob interstitial shown");
@@ -149,13 +139,12 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            if (!loaded) return;
             // A shown video is used up until the next LoadAd.
             loaded = false;
             Console.WriteLine("Ad: AdMob rewarded video shown");
             AdEvents.Raise(ref OnAdOpening, this, EventArgs.Empty);
             AdEvents.Raise(ref OnAdStarted, this, EventArgs.Empty);
-            AdEvents.Raise(ref OnAdRewarded, this, new Reward { Type = "reward", Amount = 1 });
+            AdEvents.Raise(ref OnAdRewarded, this, new Reward());
             AdEvents.Raise(ref OnAdClosed, this, EventArgs.Empty);
         }
     }
@@ -184,8 +173,7 @@ namespace GoogleMobileAds.Api
             if (handlers == null) return;
             foreach (EventHandler<T> handler in handlers.GetInvocationList())
             {
-                UnityEngine.Object owner = handler.Target as UnityEngine.Object;
-                if (handler.Target is UnityEngine.Object && owner == null)
+                if (handler.Target is UnityEngine.Object owner && owner == null)
                 {
                     handlers -= handler;
                     continue;

@@ -32,16 +32,11 @@ namespace UnityEngine.Advertisements
             return ready;
         }
 
-        // A shown video always plays to the end; without a ready video the show fails.
+        // Called only when IsReady: a shown video always plays to the end.
         public static void Show(string placementId, ShowOptions options)
         {
-            if (!ready)
-            {
-                options?.resultCallback?.Invoke(ShowResult.Failed);
-                return;
-            }
             Console.WriteLine("Ad: Unity Ads video shown");
-            options?.resultCallback?.Invoke(ShowResult.Finished);
+            options.resultCallback(ShowResult.Finished);
         }
     }
 }

@@ -5,12 +5,7 @@ using System;
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : MonoBehaviour
-    {
-        public Color color = Color.white;
-    }
-
-    public class Text : Graphic
+    public class Text : MonoBehaviour
     {
         [SerializeField] string m_Text = "";
 
@@ -38,8 +33,9 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Image : Graphic
+    public class Image : MonoBehaviour
     {
+        public Color color = new Color(1, 1, 1);
         public Sprite sprite;
     }
 }

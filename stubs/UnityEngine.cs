@@ -13,28 +13,28 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        string m_Name = "";
-        public virtual string name { get => m_Name; set => m_Name = value; }
+        public virtual string name { get; set; } = "";
 
         // Unity's equality: a destroyed Object equals null.
         static bool IsNull(Object o) => o is null || o.destroyed;
         public static bool operator ==(Object x, Object y) => IsNull(x) || IsNull(y) ? IsNull(x) && IsNull(y) : ReferenceEquals(x, y);
         public static bool operator !=(Object x, Object y) => !(x == y);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => other is Object o ? this == o : other is null && destroyed;
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static GameObject Instantiate(GameObject original) => Instantiate(original, null);
-        public static GameObject Instantiate(GameObject original, Transform parent) => Clone(original, parent, out _);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        public static GameObject Instantiate(GameObject original, Transform parent)
         {
-            if (original is GameObject go) return (T)(Object)Clone(go, parent, out _);
-            if (original is Component c) { Clone(c.gameObject, parent, out var map); return (T)map[c]; }
-            var copy = (T)original.MemberwiseClone();
-            copy.name = original.name + "(Clone)";
-            return copy;
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            var pairs = new List<(Component from, Component to)>();
+            GameObject root = CloneTree(original, parent, map, pairs);
+            root.name = original.name + "(Clone)";
+            foreach (var (from, to) in pairs)
+                for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)))
+                            f.SetValue(to, Remap(f.GetValue(from), map));
+            root.RefreshTree();                        // Awake / OnEnable of the clone
+            return root;
         }
 
         /// <summary>Immediate: the object is detached, its components and children destroyed.</summary>
@@ -47,30 +47,14 @@ namespace UnityEngine
                 go.RefreshTree();                      // OnDisable, coroutines and invokes dropped
                 go.transform.Attach(null);
                 go.MarkDestroyed();
+                return;
             }
-            else if (obj is Transform) Debug.LogError("Destroying the transform component is not allowed.");
-            else if (obj is Component c)
+            if (obj is Component c)
             {
                 if (c is Behaviour b) b.Shutdown();
                 c.gameObject.components.Remove(c);
-                c.destroyed = true;
             }
-            else obj.destroyed = true;
-        }
-
-        static GameObject Clone(GameObject original, Transform parent, out Dictionary<object, object> map)
-        {
-            map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            var pairs = new List<(Component from, Component to)>();
-            GameObject root = CloneTree(original, parent, map, pairs);
-            root.name = original.name + "(Clone)";
-            foreach (var (from, to) in pairs)
-                for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)))
-                            f.SetValue(to, Remap(f.GetValue(from), map));
-            root.RefreshTree();                        // Awake / OnEnable of the clone
-            return root;
+            obj.destroyed = true;
         }
 
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs)
@@ -117,7 +101,6 @@ namespace UnityEngine
         Transform m_Transform;
         bool dying;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, typeof(Transform)) { }
         internal GameObject(string name, Type transformType)
         {
@@ -142,10 +125,10 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
-            if (typeof(Transform).IsAssignableFrom(type))
+            if (type == typeof(RectTransform))
             {
-                if (type == typeof(RectTransform) && !(m_Transform is RectTransform)) ReplaceTransform();
-                return type.IsInstanceOfType(m_Transform) ? m_Transform : null;
+                if (!(m_Transform is RectTransform)) ReplaceTransform();
+                return m_Transform;
             }
             Component c = Attach(type);
             c.Refresh();
@@ -155,18 +138,6 @@ namespace UnityEngine
         public T GetComponent<T>() { foreach (Component c in components) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Collect(list, includeInactive);
-            return list.ToArray();
-        }
-        void Collect<T>(List<T> list, bool includeInactive)
-        {
-            if (!includeInactive && !activeInHierarchy) return;
-            list.AddRange(components.OfType<T>());
-            foreach (Transform child in m_Transform.children) child.gameObject.Collect(list, includeInactive);
-        }
 
         internal Component Attach(Type type)
         {
@@ -181,10 +152,10 @@ namespace UnityEngine
         {
             Transform old = m_Transform;
             var rt = new RectTransform { m_GameObject = this, localPosition = old.localPosition, localScale = old.localScale, localEulerAngles = old.localEulerAngles };
-            rt.parentT = old.parentT;
-            if (!(old.parentT is null)) old.parentT.children[old.parentT.children.IndexOf(old)] = rt;
+            rt.parent = old.parent;
+            if (!(old.parent is null)) old.parent.children[old.parent.children.IndexOf(old)] = rt;
             rt.children.AddRange(old.children);
-            foreach (Transform child in rt.children) child.parentT = rt;
+            foreach (Transform child in rt.children) child.parent = rt;
             components[components.IndexOf(old)] = rt;
             Engine.all[Engine.all.IndexOf(old)] = rt;
             old.destroyed = true;
@@ -218,9 +189,18 @@ namespace UnityEngine
         public override string name { get => m_GameObject.name; set => m_GameObject.name = value; }
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            Collect(m_GameObject, list, includeInactive);
+            return list.ToArray();
+        }
+        static void Collect<T>(GameObject go, List<T> list, bool includeInactive)
+        {
+            if (!includeInactive && !go.activeInHierarchy) return;
+            list.AddRange(go.components.OfType<T>());
+            foreach (Transform child in go.transform.children) Collect(child.gameObject, list, includeInactive);
+        }
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; !(t is null); t = t.parent)
@@ -233,15 +213,9 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [SerializeField] bool m_Enabled = true;
         internal bool awoken, running;
 
-        public bool enabled
-        {
-            get => m_Enabled;
-            set { if (m_Enabled == value) return; m_Enabled = value; if (!destroyed) Refresh(); }
-        }
-        public bool isActiveAndEnabled => m_Enabled && !destroyed && gameObject.activeInHierarchy;
+        internal bool isActive => !destroyed && gameObject.activeInHierarchy;
 
         internal override void Refresh()
         {
@@ -253,9 +227,8 @@ namespace UnityEngine
                 if (destroyed) return;
                 active = gameObject.activeInHierarchy;
             }
-            bool run = active && m_Enabled;
-            if (run && !running) { running = true; Engine.Send(this, "OnEnable"); }
-            else if (!run && running) { running = false; Engine.Send(this, "OnDisable"); }
+            if (active && !running) { running = true; Engine.Send(this, "OnEnable"); }
+            else if (!active && running) { running = false; Engine.Send(this, "OnDisable"); }
             if (!gameObject.activeInHierarchy) Engine.Drop(this);
         }
 
@@ -286,25 +259,18 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.coroutines.Where(c => ReferenceEquals(c.owner, this)).ToArray()) c.Stop();
-        }
-
         /// <summary>Calls the named method (any visibility) after time simulated seconds.</summary>
         public void Invoke(string methodName, float time) =>
             Engine.Schedule(this, time, null, () => { if (!Engine.Send(this, methodName)) Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called."); });
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal IEnumerator routine;
         internal MonoBehaviour owner;
@@ -355,8 +321,8 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 1f / 60f;
-        public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
+        internal static float time;
+        internal static int frameCount;
     }
 
     /// <summary>
@@ -385,12 +351,12 @@ namespace UnityEngine
             Input.BeginFrame();
             foreach (Component c in all.ToArray())
             {
-                if (!(c is MonoBehaviour b) || !b.isActiveAndEnabled || !b.awoken) continue;
+                if (!(c is MonoBehaviour b) || !b.isActive || !b.awoken) continue;
                 if (!b.started)
                 {
                     b.started = true;
                     Send(b, "Start");
-                    if (!b.isActiveAndEnabled) continue;
+                    if (!b.isActive) continue;
                 }
                 Send(b, "Update");
             }
@@ -442,23 +408,21 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
         static readonly Queue<bool> mouseQueue = new Queue<bool>();
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
-        static bool held, mouseDown, mouseUp;
+        static bool held, mouseUp;
 
         public static bool GetMouseButton(int button) => button == 0 && held;
-        public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
-        public static bool GetKeyDown(KeyCode key) => down.Contains(key) || key == KeyCode.Mouse0 && mouseDown;
-        public static bool GetKey(KeyCode key) => down.Contains(key) || key == KeyCode.Mouse0 && held;
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 
         /// <summary>
-        /// Host side, not Unity API: from the next frame mouse button 0 is held (down on that frame);
-        /// set back to false, it is up for one frame. Calls queue up, one state change a frame.
+        /// Host side, not Unity API: from the next frame mouse button 0 is held; set back to false,
+        /// it is up for one frame. Calls queue up, one state change a frame.
         /// </summary>
         public static void SetMouseButton(bool held) => mouseQueue.Enqueue(held);
 
@@ -470,7 +434,7 @@ namespace UnityEngine
             if (mouseQueue.Count > 0)
             {
                 bool h = mouseQueue.Dequeue();
-                if (h != held) { held = h; mouseDown = h; mouseUp = !h; }
+                if (h != held) { held = h; mouseUp = !h; }
             }
             down.UnionWith(pressed);
             pressed.Clear();
@@ -478,14 +442,13 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            mouseDown = mouseUp = false;
+            mouseUp = false;
             down.Clear();
         }
     }
 
     public class Transform : Component
     {
-        internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
         Vector3 euler;
 
@@ -502,28 +465,25 @@ namespace UnityEngine
         /// <summary>World position: parent's position plus localPosition (no rotation or scale).</summary>
         public Vector3 position
         {
-            get => parentT is null ? localPosition : parentT.position + localPosition;
-            set => localPosition = parentT is null ? value : value - parentT.position;
+            get => parent is null ? localPosition : parent.position + localPosition;
+            set => localPosition = parent is null ? value : value - parent.position;
         }
-        public Vector3 right { get { float z = euler.z * Mathf.Deg2Rad; return new Vector3(Mathf.Cos(z), Mathf.Sin(z), 0); } }
+        public Vector3 right { get { float z = euler.z * ((float)Math.PI / 180f); return new Vector3((float)Math.Cos(z), (float)Math.Sin(z), 0); } }
 
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        /// <summary>Setting it re-parents, keeping localPosition.</summary>
-        public Transform parent { get => parentT; set => SetParent(value); }
-        public void SetParent(Transform parent) => SetParent(parent, false);
-        public void SetParent(Transform parent, bool worldPositionStays)
+        public Transform parent { get; internal set; }
+        /// <summary>Re-parents, keeping localPosition.</summary>
+        public void SetParent(Transform parent)
         {
-            Vector3 world = position;
             Attach(parent);
-            if (worldPositionStays) position = world;
             gameObject.RefreshTree();
         }
 
         internal void Attach(Transform parent)
         {
-            parentT?.children.Remove(this);
-            parentT = parent;
+            this.parent?.children.Remove(this);
+            this.parent = parent;
             parent?.children.Add(this);
         }
     }
@@ -533,71 +493,69 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public static Camera main => Engine.all.OfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled);
+        public static Camera main => Engine.all.OfType<Camera>().FirstOrDefault(c => c.isActive);
     }
 
     public class ParticleSystem : Component
     {
         public float duration = 1f;
-        public Color startColor = Color.white;
+        public Color startColor = new Color(1, 1, 1);
         public float startLifetime = 5f;
         float elapsed;
 
-        public bool isPlaying { get; private set; }
-        public bool isStopped => !isPlaying;
+        public bool isStopped { get; private set; } = true;
 
         /// <summary>Plays for duration simulated seconds; does nothing on an inactive object.</summary>
         public void Play()
         {
             if (!gameObject.activeInHierarchy) return;
-            isPlaying = true;
+            isStopped = false;
             elapsed = 0f;
         }
-        public void Stop() => isPlaying = false;
 
         internal void Tick()
         {
-            if (!isPlaying) return;
+            if (isStopped) return;
             elapsed += Time.deltaTime;
-            if (elapsed + Engine.Epsilon >= duration) isPlaying = false;
+            if (elapsed + Engine.Epsilon >= duration) isStopped = true;
         }
     }
 
     public class Collider2D : Behaviour { public bool isTrigger; public Vector2 offset; }
-    public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
+    public class BoxCollider2D : Collider2D { public Vector2 size = new Vector2(1, 1); }
     public class PointEffector2D : Behaviour { public float forceMagnitude; }
 
     public struct RaycastHit2D
     {
-        public Collider2D collider;
+        internal Collider2D collider;
         public float distance;
-        public Vector2 point;
-        public Transform transform => collider is null ? null : collider.transform;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
     {
-        /// <summary>Nearest active, enabled, non-trigger BoxCollider2D (axis-aligned) along the ray.</summary>
+        /// <summary>Nearest active non-trigger BoxCollider2D (axis-aligned) along the ray.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
         {
-            Vector2 d = direction.normalized;
+            float length = (float)Math.Sqrt(direction.x * direction.x + direction.y * direction.y);
+            float dx = length > 1e-5f ? direction.x / length : 0f, dy = length > 1e-5f ? direction.y / length : 0f;
             var best = new RaycastHit2D();
             foreach (BoxCollider2D box in Engine.all.OfType<BoxCollider2D>().ToArray())
             {
-                if (box.destroyed || !box.isActiveAndEnabled || box.isTrigger) continue;
-                Vector2 centre = (Vector2)box.transform.position + box.offset;
-                Vector2 min = centre - box.size / 2f, max = centre + box.size / 2f;
+                if (!box.isActive || box.isTrigger) continue;
+                Vector3 p = box.transform.position;
                 float tMin = 0f, tMax = distance;
-                if (!Slab(origin.x, d.x, min.x, max.x, ref tMin, ref tMax) || !Slab(origin.y, d.y, min.y, max.y, ref tMin, ref tMax)) continue;
+                if (!Slab(origin.x, dx, p.x + box.offset.x, box.size.x / 2f, ref tMin, ref tMax) || !Slab(origin.y, dy, p.y + box.offset.y, box.size.y / 2f, ref tMin, ref tMax)) continue;
                 if (best.collider is null || tMin < best.distance)
-                    best = new RaycastHit2D { collider = box, distance = tMin, point = origin + d * tMin };
+                    best = new RaycastHit2D { collider = box, distance = tMin };
             }
             return best;
         }
 
-        static bool Slab(float o, float d, float min, float max, ref float tMin, ref float tMax)
+        // The ray's entry into the box's extent centre ± half on one axis.
+        static bool Slab(float o, float d, float centre, float half, ref float tMin, ref float tMax)
         {
+            float min = centre - half, max = centre + half;
             if (Math.Abs(d) < 1e-8f) return o >= min && o <= max;
             float t1 = (min - o) / d, t2 = (max - o) / d;
             if (t1 > t2) (t1, t2) = (t2, t1);
@@ -607,24 +565,16 @@ namespace UnityEngine
         }
     }
 
-    public class SpriteRenderer : Component { public Color color = Color.white; public Sprite sprite; }
+    public class SpriteRenderer : Component { }
     /// <summary>A blank placeholder image.</summary>
     public class Sprite : Object { }
-    public class Material : Object { public Color color = Color.white; }
-
-    public class AudioClip : Object
-    {
-        public AudioClip() { }
-        public AudioClip(string name) { this.name = name; }
-    }
+    public class Material : Object { public Color color = new Color(1, 1, 1); }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip == null) { Debug.LogError("PlayOneShot was called with a null AudioClip."); return; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) =>
             Console.WriteLine("Sound: " + clip.name + (volumeScale == 1f ? "" : " (volume " + volumeScale.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")"));
-        }
     }
 
     public class Animator : Behaviour
@@ -647,7 +597,7 @@ namespace UnityEngine
         /// </summary>
         public void SetTrigger(string name)
         {
-            if (!isActiveAndEnabled || Engine.Pending(this, name)) return;
+            if (!isActive || Engine.Pending(this, name)) return;
             foreach (AnimationEvent e in events.Where(e => e.trigger == name).ToArray())
                 Engine.Schedule(this, e.delay, name, () =>
                 {
@@ -659,26 +609,16 @@ namespace UnityEngine
     /// <summary>Leaderboard sign-in (Google Play Games / Game Center): here it always refuses.</summary>
     public static class Social
     {
-        public static SocialPlatforms.ILocalUser localUser { get; } = new LocalUser();
-        public static void ShowLeaderboardUI() => Console.WriteLine("Social: leaderboard UI (no leaderboard service here)");
+        public static LocalUser localUser { get; } = new LocalUser();
+        public static void ShowLeaderboardUI() { }
 
-        class LocalUser : SocialPlatforms.ILocalUser
+        public class LocalUser
         {
-            public bool authenticated => false;
             public void Authenticate(Action<bool> callback)
             {
                 Console.WriteLine("Social: sign-in refused (no leaderboard service here)");
-                callback?.Invoke(false);
+                callback(false);
             }
         }
-    }
-}
-
-namespace UnityEngine.SocialPlatforms
-{
-    public interface ILocalUser
-    {
-        bool authenticated { get; }
-        void Authenticate(Action<bool> callback);
     }
 }
