@@ -16,6 +16,7 @@ public class GameTests {
     public GameTests() {
         PlayerPrefs.DeleteAll();
         Billing.AnswerPaid = false;
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Screen.width = 1080;
         Screen.height = 1920;
         Scene.Build();
@@ -105,7 +106,7 @@ public class GameTests {
         Host.Do("swipe");
         Host.Do("swipe");
         Assert.Equal("2/1", TextOf("sliceText"));
-        Host.Do("StarBox.OnTriggerEnter2D Block");
+        Assert.Contains("Sound: star", Output("StarBox.OnTriggerEnter2D Block"));
         Assert.Equal("1/1", TextOf("starText"));
         Assert.True(IsActive("ResultPanel"));
         Assert.Contains(TextOf("congratText"), CongratRow(2));
@@ -171,6 +172,10 @@ public class GameTests {
         Assert.True(PrefInfo.IsUsingAd());
         Assert.True(IsActive("noAdButton"));
         Assert.Equal(1, PrefInfo.GetTotalSkip());
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Host.Do("MenuController.Premium");
+        Host.Do("PremiumPanel.GetPremium");
+        Assert.Equal("NO CONNECTION", TextOf("header"));
 
         Billing.AnswerPaid = true;
         Assert.Contains("Analytics: REMOVE_AD_SUCCESS", Output("MenuController.RemoveAds"));
@@ -302,6 +307,17 @@ public class GameTests {
         map.currentTotalMass = mass;
         map.CalculateMedal();
         Assert.Equal(medals, map.totalEarnedStar);
+    }
+
+    [Fact]
+    public void Mode2BlockImageTakesItsKindsColourElseTheChapters() {
+        Play(42);
+        LevelMap_Mode2 map = (LevelMap_Mode2)Level();
+        Image blockImage = Host.Find("blockImage").GetComponent<Image>();
+        Assert.Equal(Controller.Instance.themeMaterials[(int)my.BlockType.Red].color, blockImage.color);
+        map.type = my.BlockType.None;
+        map.SetRequirement();
+        Assert.Equal(Controller.Instance.themeMaterials[2].color, blockImage.color);
     }
 
     [Fact]
