@@ -80,9 +80,7 @@ public static class Host {
             if (method != null) {
                 ParameterInfo[] parameters = method.GetParameters();
                 object[] values = parameters.Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray();
-                if (method.Invoke(component, values) is IEnumerator coroutine) {
-                    ((MonoBehaviour)component).StartCoroutine(coroutine);
-                }
+                method.Invoke(component, values);
                 return;
             }
         }
