@@ -175,6 +175,8 @@ public class AdsManager : MonoBehaviour
     public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
     {
         MonoBehaviour.print("HandleRewardBasedVideoClosed event received");
+        // A shown video is used up, so the next one is loaded now.
+        LoadRewardBasedAd();
     }
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
@@ -193,6 +195,8 @@ public class AdsManager : MonoBehaviour
     {
 
 
+        // Clean up the banner before creating a new one.
+        if (bannerView != null) bannerView.Destroy();
         bannerView = new BannerView(bannerID, AdSize.Banner, AdPosition.Bottom);
 
         bannerView.OnAdLoaded += HandleAdLoaded;
@@ -211,6 +215,7 @@ public class AdsManager : MonoBehaviour
     // Create an interstitial ad.
     private void RequestInterstitial()
     {
+        if (interstitial != null) interstitial.Destroy();
         interstitial = new InterstitialAd(fullBannerID);
         interstitial.OnAdLoaded += HandleInterstitialLoaded;
         interstitial.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
@@ -269,12 +274,12 @@ public class AdsManager : MonoBehaviour
     public void HandleInterstitialLoaded(object sender, EventArgs args)
     {
         // Resets the retry budget after a successful load.
-        countInitFullBanner = 0;
+        countInitFullBanner = 3;
         MonoBehaviour.print("HandleInterstitialLoaded event received");
     }
 
     int countInitBanner;
-    int countInitFullBanner;
+    int countInitFullBanner = 3;
     int count;
 
     public void HandleInterstitialFailedToLoad(object sender, AdFailedToLoadEventArgs args)

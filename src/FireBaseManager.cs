@@ -54,7 +54,7 @@ public class FireBaseManager : MonoBehaviour
         Debug.Log("Set user properties.");
         FirebaseAnalytics.SetUserProperty(FirebaseAnalytics.UserPropertySignUpMethod, "Google");
 
-        FirebaseAnalytics.SetUserId("uber_user_510");
+        FirebaseAnalytics.SetUserId(SystemInfo.deviceUniqueIdentifier);
     }
 
     /// <summary>

@@ -76,8 +76,9 @@ public class MenuController : MonoBehaviour, ICleanable, OnBack {
         _transform = transform;
         BackButton.Instance.SetUp(this);
 
-        // Match the screen ratio against known phone shapes within 0.02 and pick a camera size and
-        // map width for each. For example 1080x1920 gives 0.5625, which hits 9:16.
+        // Match the screen ratio against known phone shapes within 0.02 (1:2 within 0.01, as 18.5:9
+        // lies 0.0135 from it) and pick a camera size and map width for each. For example 1080x1920
+        // gives 0.5625, which hits 9:16.
         float ratio = (float) Screen.width / (float) Screen.height;
         Vector2 size = new Vector2(345, 314);
         float des = 5f;
@@ -88,7 +89,7 @@ public class MenuController : MonoBehaviour, ICleanable, OnBack {
         } else if (Mathf.Abs(ratio - (10f / 16f)) < 0.02f) {
             des = 5;
             size.x = 374.11f;
-        } else if (Mathf.Abs(ratio - (1f / 2f)) < 0.02f) {
+        } else if (Mathf.Abs(ratio - (1f / 2f)) < 0.01f) {
             des = 5.8f;
             size.x = 300f;
         } else if (Mathf.Abs(ratio - (9f / 18.5f)) < 0.02f) {

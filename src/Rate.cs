@@ -137,11 +137,11 @@ public class Rate : MonoBehaviour, OnBack {
     }
 
     /// <summary>
-    /// Regaining focus means the player came back from the store. A return within 2 s is not
-    /// counted as a rating. Either way the dialog closes.
+    /// Regaining focus after OpenRate means the player came back from the store. A return within
+    /// 2 s is not counted as a rating. Either way the dialog closes, and the visit is used up.
     /// </summary>
     private void OnApplicationFocus(bool focus) {
-        if (IsActive() && focus) {
+        if (IsActive() && focus && openRateTime != default(DateTime)) {
             if (DateTime.Now.Subtract(openRateTime).TotalSeconds < 2) {
                 //invalid
             } else {
@@ -153,6 +153,7 @@ public class Rate : MonoBehaviour, OnBack {
                 // Once saved, back on the menu shows the exit prompt instead of this dialog.
                 PlayerPrefs.SetInt("Rate", 1);
             }
+            openRateTime = default(DateTime);
             Close();
         }
     }

@@ -66,6 +66,12 @@ namespace GoogleMobileAds.Api
         {
             if (loaded) Console.WriteLine("Ad: AdMob banner hidden");
         }
+
+        public void Destroy()
+        {
+            loaded = false;
+            Console.WriteLine("Ad: AdMob banner destroyed");
+        }
     }
 
     public class InterstitialAd
@@ -95,6 +101,12 @@ namespace GoogleMobileAds.Api
         public bool IsLoaded()
         {
             return loaded;
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
+            Console.WriteLine("Ad: AdMob interstitial destroyed");
         }
 
         public void Show()

@@ -118,4 +118,10 @@ namespace UnityEngine
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
     }
+
+    /// <summary>Stands for the device: each start of the host is one install, with its own id.</summary>
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get; } = Guid.NewGuid().ToString("N");
+    }
 }

@@ -143,6 +143,14 @@ public class GameTests {
         Host.Do("StarBox.OnTriggerEnter2D Block");
         Assert.Contains("Ad: AdMob interstitial shown", Output("ResultPanel.NextLevel"));
         Assert.Equal(2, Level().levelData.level);
+        string fullBannerID = AdsManager.Instance.fullBannerID;
+        AdsManager.Instance.fullBannerID = "";
+        Wait(2.5f);
+        AdsManager.Instance.fullBannerID = fullBannerID;
+        Wait(2);
+        Host.Do("MessagePanel.Close");
+        Host.Do("Block3.OnBecameInvisible");
+        Assert.Contains("Ad: AdMob interstitial shown", Output("ResultPanel.NextLevel"));
     }
 
     [Fact]
@@ -196,6 +204,9 @@ public class GameTests {
         Host.Do("key Escape");
         Assert.True(IsActive("Rate"));
         Assert.True(IsActive("exitPanel"));
+        Host.Do("Rate.OnApplicationFocus true");
+        Assert.False(IsActive("MessagePanel"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Rate"));
         Host.Do("Rate.SelectStar 4");
         Assert.Equal("EXCELLENT!!!", TextOf("rateText"));
         string output = Output("Rate.Submit");
@@ -376,6 +387,7 @@ public class GameTests {
     [Theory]
     [InlineData(1080, 1920, 5f, 337.15f)]
     [InlineData(1080, 2340, 6.5f, 277.1f)]
+    [InlineData(1440, 2960, 6.2f, 295f)]
     [InlineData(1000, 1000, 7f, 257f)]
     public void MenuFitsTheScreenRatioOrFallsBack(int width, int height, float cameraSize, float mapWidth) {
         Screen.width = width;
@@ -453,7 +465,7 @@ public class GameTests {
         Assert.Equal(3, Level().levelData.level);
         AdsManager.Instance.rewardID = "";
         AdsManager.Instance.Init();
-        Host.Do("UIManager.Skip");
+        Assert.Contains("Ad: AdMob banner destroyed", Output("UIManager.Skip"));
         Assert.Equal("NOT AVAILABLE", TextOf("header"));
         Host.Do("AdsManager.HandleAdResult Skipped");
         Assert.Equal(3, Level().levelData.level);
