@@ -14,7 +14,7 @@ public abstract class LevelMap : MonoBehaviour {
 
     public abstract void DoSlice();
 
-    public abstract void OnBlockDetroyed(Block block, float mass);
+    public abstract void OnBlockDestroyed(Block block, float mass);
 
     public abstract void OnClean();
 
@@ -37,7 +37,7 @@ public abstract class LevelMap : MonoBehaviour {
 
     /// <summary>
     /// Called once a block has left the screen and been deactivated. The mass of its kind dropped
-    /// so far, as a percentage of that kind's mass in the level, goes to OnBlockDetroyed.
+    /// so far, as a percentage of that kind's mass in the level, goes to OnBlockDestroyed.
     /// </summary>
     public void OnBlockDropped(Block block) {
         float total = 0, dropped = 0;
@@ -49,6 +49,6 @@ public abstract class LevelMap : MonoBehaviour {
                 }
             }
         }
-        OnBlockDetroyed(block, dropped / total * 100);
+        OnBlockDestroyed(block, dropped / total * 100);
     }
 }

@@ -43,7 +43,7 @@ public class LevelMap_Mode1 : LevelMap
         currentTotalSlice++;
     }
 
-    public override void OnBlockDetroyed(Block block, float mass)
+    public override void OnBlockDestroyed(Block block, float mass)
     {
         // not using
     }

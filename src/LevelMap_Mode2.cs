@@ -77,7 +77,7 @@ public class LevelMap_Mode2 : LevelMap
         }
     }
 
-    public override void OnBlockDetroyed(Block block, float mass)
+    public override void OnBlockDestroyed(Block block, float mass)
     {
         // Only blocks of this level's target type count toward the mass.
         if (block.type == type)

@@ -41,7 +41,7 @@ public class MenuController : MonoBehaviour, ICleanable, OnBack {
     [SerializeField]
     private Transform currentLevelTransform;
 
-    private Color shown = new Color(1f, 1f, 1f, .6f), hiden = new Color(1f, 1f, 1f, .2f);
+    private Color shown = new Color(1f, 1f, 1f, .6f), hidden = new Color(1f, 1f, 1f, .2f);
 
     [SerializeField]
     private Image backToTOpImage;
@@ -81,34 +81,34 @@ public class MenuController : MonoBehaviour, ICleanable, OnBack {
         // gives 0.5625, which hits 9:16.
         float ratio = (float) Screen.width / (float) Screen.height;
         Vector2 size = new Vector2(345, 314);
-        float des = 5f;
+        float cameraSize = 5f;
 
         if (Mathf.Abs(ratio - (9f / 16f)) < 0.02f) {
-            des = 5f;
+            cameraSize = 5f;
             size.x = 337.15f;
         } else if (Mathf.Abs(ratio - (10f / 16f)) < 0.02f) {
-            des = 5;
+            cameraSize = 5;
             size.x = 374.11f;
         } else if (Mathf.Abs(ratio - (1f / 2f)) < 0.01f) {
-            des = 5.8f;
+            cameraSize = 5.8f;
             size.x = 300f;
         } else if (Mathf.Abs(ratio - (9f / 18.5f)) < 0.02f) {
-            des = 6.2f;
+            cameraSize = 6.2f;
             size.x = 295;
         } else if (Mathf.Abs(ratio - (9f / 19.5f)) < 0.02f) {
-            des = 6.5f;
+            cameraSize = 6.5f;
             size.x = 277.1f;
         } else if (Mathf.Abs(ratio - (9f / 21f)) < 0.02f) {
-            des = 6.7f;
+            cameraSize = 6.7f;
             size.x = 257;
         } else if (Mathf.Abs(ratio - (12f / 16f)) < 0.02f) {
-            des = 5;
+            cameraSize = 5;
             size.x = 400;
         } else {
-            des = 7f;
+            cameraSize = 7f;
             size.x = 257f;
         }
-        Camera.main.orthographicSize = des;
+        Camera.main.orthographicSize = cameraSize;
         rectTransform.sizeDelta = size;
     }
 
@@ -128,7 +128,7 @@ public class MenuController : MonoBehaviour, ICleanable, OnBack {
         if (posY > 400) {
             backToTOpImage.color = shown;
         } else {
-            backToTOpImage.color = hiden;
+            backToTOpImage.color = hidden;
         }
 
         // The integer division gives the chapter of the current level. The jump-to-level button is
@@ -136,7 +136,7 @@ public class MenuController : MonoBehaviour, ICleanable, OnBack {
         if (posY < (271 + (currentLevel - 1) / Controller.totalLevelPerChapter * 464) - 200 || posY > (271 + (currentLevel - 1) / Controller.totalLevelPerChapter * 464) + 200) {
             toLevelImage.color = shown;
         } else {
-            toLevelImage.color = hiden;
+            toLevelImage.color = hidden;
         }
 
         // Dim the to-bottom button once the map is within 200 units of the last chapter's
@@ -144,7 +144,7 @@ public class MenuController : MonoBehaviour, ICleanable, OnBack {
         if (posY < 271 + (Controller.totalChapter - 1) * 464 - 200) {
             toBottomImage.color = shown;
         } else {
-            toBottomImage.color = hiden;
+            toBottomImage.color = hidden;
         }
     }
 

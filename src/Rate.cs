@@ -9,7 +9,7 @@ public class Rate : MonoBehaviour, OnBack {
     [SerializeField]
     private Text rateText;
 
-    private Color selectedCOlor = new Color(1f, 212f / 255, 0f), notSelectedCOlor = new Color(164f / 255, 164f / 255, 164f / 255);
+    private Color selectedColor = new Color(1f, 212f / 255, 0f), notSelectedColor = new Color(164f / 255, 164f / 255, 164f / 255);
 
     private bool isTypeOfExit = false;
 
@@ -112,11 +112,11 @@ public class Rate : MonoBehaviour, OnBack {
         }
 
         for (int i = 0; i <= index; i++) {
-            stars[i].color = selectedCOlor;
+            stars[i].color = selectedColor;
         }
 
         for (int i = index + 1; i < stars.Length; i++) {
-            stars[i].color = notSelectedCOlor;
+            stars[i].color = notSelectedColor;
         }
     }
 
