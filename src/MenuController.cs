@@ -79,7 +79,7 @@ public class MenuController : MonoBehaviour, ICleanable, OnBack {
         // Match the screen ratio against known phone shapes within 0.02 (1:2 within 0.01, as 18.5:9
         // lies 0.0135 from it) and pick a camera size and map width for each. For example 1080x1920
         // gives 0.5625, which hits 9:16.
-        float ratio = (float) Screen.width / (float) Screen.height;
+        float ratio = (float) Screen.width / Screen.height;
         Vector2 size = new Vector2(345, 314);
         float cameraSize = 5f;
 
@@ -251,8 +251,7 @@ public class MenuController : MonoBehaviour, ICleanable, OnBack {
         startButtonImage.color = Controller.Instance.themeMaterials[(currentLevel - 1) / Controller.totalLevelPerChapter].color;
         levelButtonManager.SetUp(data);
         totalMedalText.text = PrefInfo.GetTotalStar().ToString();
-        currentLevelText.text = string.Empty;
-        currentLevelText.text += currentLevel + "/" + Controller.totalLevel;
+        currentLevelText.text = currentLevel + "/" + Controller.totalLevel;
     }
 
     public void Clean() {
@@ -279,7 +278,6 @@ public class MenuController : MonoBehaviour, ICleanable, OnBack {
     }
 
     private IEnumerator HideMenu() {
-        Vector2 from = Vector2.zero;
         Vector2 to = new Vector2(-550, 0);
         // Slide off to the left. The stop test is -500 rather than the -550 target, because the
         // easing only approaches its goal and would never reach it.

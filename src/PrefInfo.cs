@@ -12,7 +12,7 @@ public class PrefInfo {
 
     public static bool IsUsingAd() {
         // Ads are on by default until SetAd(false) is saved.
-        return PlayerPrefs.GetInt("Ads", 1) == 1 ? true : false;
+        return PlayerPrefs.GetInt("Ads", 1) == 1;
     }
 
     public static void SetAd(bool use) {
@@ -68,7 +68,7 @@ public class PrefInfo {
         if (Controller.TEST_MODE) {
             return true;
         }
-        return PlayerPrefs.GetInt("Finish_Level" + level, 0) == 1 ? true : false;
+        return PlayerPrefs.GetInt("Finish_Level" + level, 0) == 1;
     }
 
     public static int GetTotalStarForLevel(int level) {

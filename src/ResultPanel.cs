@@ -30,9 +30,6 @@ public class ResultPanel : MonoBehaviour, OnBack, ICleanable {
     [SerializeField]
     private GameObject watchAdButton;
 
-    public ResultPanel() {
-    }
-
     private bool canPress = true;
 
     public void Clean() {
