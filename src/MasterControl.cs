@@ -6,7 +6,7 @@ using UnityEngine;
 public class MasterControl : MonoBehaviour {
     public static MasterControl Instance;
 
-    private const int NO_ADS = 0, SKIP = 1, PREMIUM = 3;
+    public const int NO_ADS = 0, SKIP = 1, PREMIUM = 3;
     private const int SKIPS_PER_PACK = 5;
 
     /// <summary>

@@ -25,8 +25,7 @@ public class PremiumPanel : MonoBehaviour, OnBack, ICleanable {
     }
 
     public void Init() {
-        // Index 3 is the premium product's price slot.
-        priceText.text = MasterControl.Instance.GetPrice(3);
+        priceText.text = MasterControl.Instance.GetPrice(MasterControl.PREMIUM);
     }
 
     public void Back() {

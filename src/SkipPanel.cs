@@ -45,7 +45,7 @@ public class SkipPanel : MonoBehaviour, OnBack, ICleanable
             watchVideoIcon.gameObject.SetActive(true);
         }
 
-        priceText.text = MasterControl.Instance.GetPrice(1);
+        priceText.text = MasterControl.Instance.GetPrice(MasterControl.SKIP);
 
         int level = PrefInfo.GetSelectedLevel();
 
